@@ -28,6 +28,85 @@ namespace ElveRo.SKurve
 		}
     }
 
+	/// <summary>
+	/// Main window: the parameters of App.Compute, its three curves and its status.
+	/// </summary>
+	public partial class Form1 : Form
+	{
+		internal TimeValueDataModel m_timeValueModel = new TimeValueDataModel();
+		internal StepValueDataModel m_stepValueModel = new StepValueDataModel();
+		internal TimeStepDataModel m_timeStepModel = new TimeStepDataModel();
+		private StatusInfo m_statusInfo = new StatusInfo();
+		private string m_fileName = string.Empty;
+
+		public Form1()
+		{
+			InitializeComponent();
+			AddSeries(chartTimeValue, "velocity [steps/s] over time [s]", m_timeValueModel);
+			AddSeries(chartStepValue, "velocity [steps/s] over step", m_stepValueModel);
+			AddSeries(chartTimeStep, "step over time [s]", m_timeStepModel);
+		}
+
+		private static void AddSeries(ChartControl chart, string name, IChartSeriesModel model)
+		{
+			ChartSeries series = new ChartSeries(name, ChartSeriesType.Line);
+			series.SeriesModel = model;
+			chart.Series.Add(series);
+		}
+
+		private void buttonCompute_Click(object sender, EventArgs e)
+		{
+			UInt16 acceleration = (UInt16)numAcceleration.Value;
+			UInt16 deceleration = (UInt16)numDeceleration.Value;
+			byte jerkAcc = (byte)numJerk_acc.Value;
+			byte jerkDec = (byte)numJerk_dec.Value;
+			UInt32 steps = (UInt32)numSteps.Value;
+			List<Results> results = new List<Results>();
+			IApp app = new App();
+			UInt16 status = app.Compute((UInt16)numVmax.Value, (UInt16)numVmin.Value, ref acceleration, ref deceleration,
+				ref jerkAcc, ref jerkDec, ref steps,
+				delegate(uint step, uint x, uint y, UInt16 stepStatus) { results.Add(new Results(step, x, y)); return true; });
+
+			// Compute clamps these to their ranges and hands the values used back.
+			numAcceleration.Value = acceleration;
+			numDeceleration.Value = deceleration;
+			numJerk_acc.Value = jerkAcc;
+			numJerk_dec.Value = jerkDec;
+			m_timeValueModel.RaiseDataChanged(results);
+			m_stepValueModel.RaiseDataChanged(results);
+			m_timeStepModel.RaiseDataChanged(results);
+
+			listStatus.ForeColor = m_statusInfo.IsError(status) ? System.Drawing.Color.Red : System.Drawing.Color.DarkOrange;
+			listStatus.Items.Clear();
+			listStatus.Items.AddRange(m_statusInfo.Decode(status));
+		}
+
+		private void buttonSave_Click(object sender, EventArgs e)
+		{
+			Parameters P = new Parameters((ushort)numAcceleration.Value, (ushort)numDeceleration.Value, (byte)numJerk_acc.Value,
+				(byte)numJerk_dec.Value, (uint)numSteps.Value, (ushort)numVmax.Value, (ushort)numVmin.Value);
+			Parameters.Save(m_fileName, P);
+			if (P.FileName != string.Empty)
+				m_fileName = P.FileName;
+		}
+
+		private void buttonLoad_Click(object sender, EventArgs e)
+		{
+			// A cancelled dialog or a failed load gives an empty FileName and leaves the inputs as they are.
+			Parameters P = Parameters.Load(m_fileName);
+			if (P.FileName == string.Empty)
+				return;
+			m_fileName = P.FileName;
+			numAcceleration.Value = P.Acceleration;
+			numDeceleration.Value = P.Deceleration;
+			numJerk_acc.Value = P.Jerk_acc;
+			numJerk_dec.Value = P.Jerk_dec;
+			numSteps.Value = P.Steps;
+			numVmax.Value = P.Vmax;
+			numVmin.Value = P.Vmin;
+		}
+	}
+
 
     /// <summary>
     /// Chart series of scaled value over scaled time. It is fed through RaiseDataChanged and
