@@ -115,9 +115,8 @@ namespace ElveRo.SKurveDll
             if (Vmin > Vmax)            // Vmin above Vmax -> Vmin reduced to Vmax
             {
                 Vmin = Vmax;
-                // The Vmin warning replaces the warning byte only when some warning bit is already
-                // set; otherwise no warning is recorded for this case.
-                if ((Error & 0xff00) != 0) Error = (UInt16)((Error & 0x00ff) | 0x2000);
+                // The Vmin warning is recorded when no other warning is set yet.
+                if ((Error & 0xff00) == 0) Error = (UInt16)((Error & 0x00ff) | 0x2000);
             }
 
             // Every error set before this point returns early, so this block always runs. The low
@@ -317,10 +316,9 @@ namespace ElveRo.SKurveDll
                 if (Steps_ist > numFillBufferCalls)
                     return 0xffff;
 
-                // Uses the fraction of periodMax but the whole part of the last period. These are
-                // equal only when the last period came from velMax.
+                // Every step of this phase runs at velMax, so time advances by periodMax.
                 upCounter += periodMax & 1023;
-                UInt32 dt = period >> 10;
+                UInt32 dt = periodMax >> 10;
                 if (t >= UInt32.MaxValue - dt)
                     t = UInt32.MaxValue - 1;
                 else
