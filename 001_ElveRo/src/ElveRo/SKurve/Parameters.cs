@@ -54,9 +54,9 @@ namespace ElveRo.SKurve
 			bool			retValue	= true;
 			// File.Create truncates an existing file before serializing, so a failed Serialize
 			// leaves it empty or partial.
-			using(stream = File.Create(fileName))
+			try
 			{
-				try
+				using(stream = File.Create(fileName))
 				{
 					// Set before serializing, so FileName reflects the attempted path even when
 					// saving fails.
@@ -76,11 +76,11 @@ namespace ElveRo.SKurve
 						stream.Close();
 					}
 				}
-				catch(Exception e)
-				{
-					retValue = false;
-					MessageBox.Show("Could not write file.\n" + e.Message, "Error saving settings", MessageBoxButtons.OK, MessageBoxIcon.Stop);
-				}
+			}
+			catch(Exception e)
+			{
+				retValue = false;
+				MessageBox.Show("Could not write file.\n" + e.Message, "Error saving settings", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 			}
 			return retValue;
 		}
