@@ -131,7 +131,7 @@ namespace ElveRo.SKurveDll
                     maxStates = 3;
                     int vDiff = Vmax - Vmin;
                     // Large speed spans with a low Vmin reserve one or two more states. Jerk_dec
-                    // == 0 adds 255, which forces short moves to run at Vmin only.
+                    // == 0 reserves one state less: adding 255 to the byte wraps to minus one.
                     if ((vDiff > 4500) && (Vmin < 150)) maxStates = 4;
                     if ((vDiff > 4500) && (Vmin < 230)) maxStates++;
                     if (Jerk_dec == 0) maxStates += 255;
