@@ -80,43 +80,43 @@ namespace ElveRo.SKurveDll
 
             // Vmin bounds check
             if (Vmin == 0)
-                return 0xffff;                  // not allowed -> error return without calculations
+                return ERR_ABORT;                  // not allowed -> error return without calculations
             else
             {
-                if (Vmin < 10)      { Vmin = 10; Error |= 0x4000; }         // if Vmin to small we will check for 10 Steps/sec
-                else if (Vmin > 10000) { Vmin = 10000; Error |= 0x4000; }      // if Vmin to big we will check for 10.000 Steps/sec
+                if (Vmin < 10)      { Vmin = 10; Error |= WARN_PARAM; }         // if Vmin to small we will check for 10 Steps/sec
+                else if (Vmin > 10000) { Vmin = 10000; Error |= WARN_PARAM; }      // if Vmin to big we will check for 10.000 Steps/sec
             }
             // Vmax bounds check
             if (Vmax == 0)
-                return 0xffff;                  // not allowed -> error return without calculations
+                return ERR_ABORT;                  // not allowed -> error return without calculations
             else
             {
-                if (Vmax < 20) { Vmax = 20; Error |= 0x4000; }    // if Vmax to small we will check for 20 Steps/sec
-                else if (Vmax > 20000) { Vmax = 20000; Error |= 0x4000; }    // if Vmax to big we will check for 20.000 Steps/sec
+                if (Vmax < 20) { Vmax = 20; Error |= WARN_PARAM; }    // if Vmax to small we will check for 20 Steps/sec
+                else if (Vmax > 20000) { Vmax = 20000; Error |= WARN_PARAM; }    // if Vmax to big we will check for 20.000 Steps/sec
             }
 
             // Acceleration bounds check
             {   // temp. scope
                 UInt16 tacc = Acceleration;
                 if (tacc < 1)
-                    return 0xffff;                  // not allowed -> error return without calculations
-                else if (tacc > 1000) { Acceleration = 1000; Error |= 0x4000; }    // acceleration limited to 1000
+                    return ERR_ABORT;                  // not allowed -> error return without calculations
+                else if (tacc > 1000) { Acceleration = 1000; Error |= WARN_PARAM; }    // acceleration limited to 1000
             }       // temp. scope
             // Deceleration bounds check
             {   // temp. scope
                 UInt16 tdec = Deceleration;
                 if (tdec < 1)
-                    return 0xffff;                  // not allowed -> error return without calculations
-                else if (tdec > 1000) { Deceleration = 1000; Error |= 0x4000; }    // deceleration limited to 1000
+                    return ERR_ABORT;                  // not allowed -> error return without calculations
+                else if (tdec > 1000) { Deceleration = 1000; Error |= WARN_PARAM; }    // deceleration limited to 1000
             }       // temp. scope
-            if (Jerk_acc > 50) { Jerk_acc = 50; Error |= 0x4000; }         // jerk acc between 0 and 0.5
-            if (Jerk_dec > 50) { Jerk_dec = 50; Error |= 0x4000; }         // jerk dec between 0 and 0.5
+            if (Jerk_acc > 50) { Jerk_acc = 50; Error |= WARN_PARAM; }         // jerk acc between 0 and 0.5
+            if (Jerk_dec > 50) { Jerk_dec = 50; Error |= WARN_PARAM; }         // jerk dec between 0 and 0.5
 
             if (Vmin > Vmax)            // Vmin above Vmax -> Vmin reduced to Vmax
             {
                 Vmin = Vmax;
                 // The Vmin warning is recorded when no other warning is set yet.
-                if ((Error & 0xff00) == 0) Error = (UInt16)((Error & 0x00ff) | 0x2000);
+                if ((Error & 0xff00) == 0) Error = (UInt16)((Error & 0x00ff) | WARN_Vmin);
             }
 
             // Every error set before this point returns early, so this block always runs. The low
@@ -165,7 +165,7 @@ namespace ElveRo.SKurveDll
                         tVa1 = (UInt32)(tV1 * vMean / 1000000);
                         decSteps = (UInt32)(tV2 * vMean / 1000000 + 1);
 
-                        Error = (UInt16)((Error & 0x00ff) | 0x0200);        // WARN_Vmax
+                        Error = (UInt16)((Error & 0x00ff) | WARN_Vmax);
                     }
 
                     stepsTotal = Steps;
@@ -222,7 +222,7 @@ namespace ElveRo.SKurveDll
                         // Looks ahead at the first five step times with the same fixed-point
                         // arithmetic as CoarseStepPeriod.
                         UInt32 v = (JerkVelocity(jerkAcc, (t + 1) >> 2) + Vmin * 100000u) >> 7;
-                        period = 3125000000u / v;
+                        period = NUM_TIMESTEP / v;
                         t = (((4437824u - period * v) * 128u / (v >> 1) + period * 256u) >> 10) + t;
                         maxStates++;
                     } while (maxStates < 5);
@@ -230,7 +230,7 @@ namespace ElveRo.SKurveDll
                         break;
 
                     Jerk_acc = 0;
-                    Error = (UInt16)((Error & 0x00ff) | 0x0100);            // WARN_JERK
+                    Error = (UInt16)((Error & 0x00ff) | WARN_JERK);
                 }
 
                 velMin = Vmin * 100000u;
@@ -255,7 +255,7 @@ namespace ElveRo.SKurveDll
                 fillBuffer_Y(Steps_ist, velocity, t, ref notifyError);
                 Steps_ist++;
                 if (Steps_ist > numFillBufferCalls)
-                    return 0xffff;
+                    return ERR_ABORT;
 
                 period = StepPeriod(velocity);
                 t = AdvanceTime(t, period, ref upCounter);
@@ -275,7 +275,7 @@ namespace ElveRo.SKurveDll
                 fillBuffer_Y(Steps_ist, velocity, t, ref notifyError);
                 Steps_ist++;
                 if (Steps_ist > numFillBufferCalls)
-                    return 0xffff;
+                    return ERR_ABORT;
 
                 period = StepPeriod(velocity);
                 t = AdvanceTime(t, period, ref upCounter);
@@ -298,7 +298,7 @@ namespace ElveRo.SKurveDll
                 fillBuffer_Y(Steps_ist, velocity, t, ref notifyError);
                 Steps_ist++;
                 if (Steps_ist > numFillBufferCalls)
-                    return 0xffff;
+                    return ERR_ABORT;
 
                 period = CoarseStepPeriod(velocity);
                 t = AdvanceTime(t, period, ref upCounter);
@@ -314,7 +314,7 @@ namespace ElveRo.SKurveDll
                 fillBuffer_Y(Steps_ist, velMax, t, ref notifyError);
                 Steps_ist++;
                 if (Steps_ist > numFillBufferCalls)
-                    return 0xffff;
+                    return ERR_ABORT;
 
                 // Every step of this phase runs at velMax, so time advances by periodMax.
                 upCounter += periodMax & 1023;
@@ -343,7 +343,7 @@ namespace ElveRo.SKurveDll
                 fillBuffer_Y(Steps_ist, velocity, t, ref notifyError);
                 Steps_ist++;
                 if (Steps_ist > numFillBufferCalls)
-                    return 0xffff;
+                    return ERR_ABORT;
 
                 period = CoarseStepPeriod(velocity);
                 // Once the requested steps are reached, the remaining phase ends collapse to t.
@@ -353,7 +353,7 @@ namespace ElveRo.SKurveDll
                     tj4 = t;
                     tj5 = t;
                     tj6 = t;
-                    Error = (UInt16)((Error & 0x00ff) | 0x0800);        // WARN_STEPrem
+                    Error = (UInt16)((Error & 0x00ff) | WARN_STEPrem);
                 }
                 t = AdvanceTime(t, period, ref upCounter);
             }
@@ -369,14 +369,14 @@ namespace ElveRo.SKurveDll
                     fillBuffer_Y(Steps_ist, velocity, t, ref notifyError);
                     Steps_ist++;
                     if (Steps_ist > numFillBufferCalls)
-                        return 0xffff;
+                        return ERR_ABORT;
 
                     period = StepPeriod(velocity);
                     if (Steps_ist >= Steps)
                     {   // all steps done
                         tj5 = t;
                         tj6 = t;
-                        Error |= 0x0800;                                // WARN_STEPrem
+                        Error |= WARN_STEPrem;
                     }
                     t = AdvanceTime(t, period, ref upCounter);
                 }
@@ -394,13 +394,13 @@ namespace ElveRo.SKurveDll
                 fillBuffer_Y(Steps_ist, velocity, t, ref notifyError);
                 Steps_ist++;
                 if (Steps_ist > numFillBufferCalls)
-                    return 0xffff;
+                    return ERR_ABORT;
 
                 period = StepPeriod(velocity);
                 if (Steps_ist >= Steps)
                 {   // all steps done
                     tj6 = t;
-                    Error = (UInt16)((Error & 0x00ff) | 0x0800);        // WARN_STEPrem
+                    Error = (UInt16)((Error & 0x00ff) | WARN_STEPrem);
                 }
                 t = AdvanceTime(t, period, ref upCounter);
             }
@@ -412,7 +412,7 @@ namespace ElveRo.SKurveDll
                 fillBuffer_Y(Steps_ist, velMin, t, ref notifyError);
                 Steps_ist++;
                 if (Steps_ist > numFillBufferCalls)
-                    return 0xffff;
+                    return ERR_ABORT;
 
                 UInt32 dt = periodMin >> 10;
                 if (t >= UInt32.MaxValue - dt)
@@ -421,17 +421,17 @@ namespace ElveRo.SKurveDll
                     t = dt + t;
 
                 if ((Error & 0xff00) == 0)
-                    Error = (UInt16)((Error & 0x00ff) | 0x0400);        // WARN_STEPadd
+                    Error = (UInt16)((Error & 0x00ff) | WARN_STEPadd);
             }
 
             // WARN_Vstop is set when the final velocity ends above 110 percent of Vmin, but only
             // if no other warning is present.
             if (velocity > velMin * 1.1 && (Error & 0xff00) == 0)
-                Error = (UInt16)((Error & 0x00ff) | 0x1000);            // WARN_Vstop
+                Error = (UInt16)((Error & 0x00ff) | WARN_Vstop);
             // ERR_STEPS replaces the low byte only when no error is already there; the warning
             // byte is kept.
             if (Steps_ist != Steps && (Error & 0x00ff) == 0)
-                Error = (UInt16)((Error & 0xff00) | 9);                 // ERR_STEPS
+                Error = (UInt16)((Error & 0xff00) | ERR_STEPS);
             return Error;
         }
 
@@ -457,7 +457,7 @@ namespace ElveRo.SKurveDll
 
             // 3125000000 / velocity, with velocity in steps/s*1e5, gives microseconds/1024*... ;
             // the remainder then refines the fractional bits.
-            UInt32 period = 3125000000u / velocity;
+            UInt32 period = NUM_TIMESTEP / velocity;
             UInt32 rest = (4437824u - period * velocity) * 128u;
             UInt32 fraction = rest / velocity;
             return (rest - velocity * fraction) / (velocity >> 8) + (period * 128u + fraction) * 256u;
@@ -467,7 +467,7 @@ namespace ElveRo.SKurveDll
         {
             // Drops 7 bits of velocity precision so the remainder arithmetic stays within 32 bits.
             UInt32 v = velocity >> 7;
-            UInt32 period = 3125000000u / v;
+            UInt32 period = NUM_TIMESTEP / v;
             return (4437824u - period * v) * 128u / (v >> 1) + period * 256u;
         }
 
