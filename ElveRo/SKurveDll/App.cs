@@ -96,19 +96,13 @@ namespace ElveRo.SKurveDll
             }
 
             // Acceleration bounds check
-            {   // temp. scope
-                UInt16 tacc = Acceleration;
-                if (tacc < 1)
-                    return ERR_ABORT;                  // not allowed -> error return without calculations
-                else if (tacc > 1000) { Acceleration = 1000; Error |= WARN_PARAM; }    // acceleration limited to 1000
-            }       // temp. scope
+            if (Acceleration < 1)
+                return ERR_ABORT;                  // not allowed -> error return without calculations
+            else if (Acceleration > 1000) { Acceleration = 1000; Error |= WARN_PARAM; }    // acceleration limited to 1000
             // Deceleration bounds check
-            {   // temp. scope
-                UInt16 tdec = Deceleration;
-                if (tdec < 1)
-                    return ERR_ABORT;                  // not allowed -> error return without calculations
-                else if (tdec > 1000) { Deceleration = 1000; Error |= WARN_PARAM; }    // deceleration limited to 1000
-            }       // temp. scope
+            if (Deceleration < 1)
+                return ERR_ABORT;                  // not allowed -> error return without calculations
+            else if (Deceleration > 1000) { Deceleration = 1000; Error |= WARN_PARAM; }    // deceleration limited to 1000
             if (Jerk_acc > 50) { Jerk_acc = 50; Error |= WARN_PARAM; }         // jerk acc between 0 and 0.5
             if (Jerk_dec > 50) { Jerk_dec = 50; Error |= WARN_PARAM; }         // jerk dec between 0 and 0.5
 
@@ -141,10 +135,10 @@ namespace ElveRo.SKurveDll
                     if (stepsTotal <= maxStates)
                         Vmax = Vmin;
 
-                    double dVt = (float)(Vmax - Vmin) * 1000.0;
+                    double dVt = (Vmax - Vmin) * 1000.0;
                     tV1 = (UInt32)(dVt / Acceleration + 0.5);       // acceleration time
                     tV2 = (UInt32)(dVt / Deceleration + 0.5);       // deceleration time
-                    double vMean = (UInt32)(Vmax + Vmin) * 0.5;
+                    double vMean = (Vmax + Vmin) * 0.5;
                     tVa1 = (UInt32)(tV1 * vMean / 1000000);                       // steps for acceleration
                     UInt32 decSteps = (UInt32)(tV2 * vMean / 1000000 + 1);        // steps for deceleration
 
@@ -152,23 +146,22 @@ namespace ElveRo.SKurveDll
                     UInt32 remaining = stepsTotal - maxStates;
                     if (remaining < tVa1 + decSteps && stepsTotal > maxStates)
                     {   // adapt Vmax to Steps
-                        float ratio = (float)((float)(tVa1 + decSteps) / (double)(float)remaining);
+                        float ratio = (float)(tVa1 + decSteps) / remaining;
                         // Scales Vmax by 1/sqrt(ratio), since the ramp steps grow with Vmax
                         // squared. For ratio 4, Vmax 2000 becomes 1000.
                         Vmax = (UInt16)((UInt32)(Vmax / System.Math.Sqrt(ratio)) & 0xffff);
                         if (Vmax < Vmin) Vmax = Vmin;
 
-                        dVt = (float)(Vmax - Vmin) * 1000.0;
+                        dVt = (Vmax - Vmin) * 1000.0;
                         tV1 = (UInt32)(dVt / Acceleration + 0.5);
                         tV2 = (UInt32)(dVt / Deceleration + 0.5);
-                        vMean = (UInt32)(Vmax + Vmin) * 0.5;
+                        vMean = (Vmax + Vmin) * 0.5;
                         tVa1 = (UInt32)(tV1 * vMean / 1000000);
                         decSteps = (UInt32)(tV2 * vMean / 1000000 + 1);
 
                         Error = (UInt16)((Error & 0x00ff) | WARN_Vmax);
                     }
 
-                    stepsTotal = Steps;
                     UInt32 constSteps;           // steps at constant velocity
                     if (stepsTotal >= decSteps + tVa1)
                         constSteps = stepsTotal - decSteps - tVa1;
@@ -183,9 +176,9 @@ namespace ElveRo.SKurveDll
                     // Times are in microseconds. For example, 500 steps at 1000 steps/s give 0.5
                     // s, that is 500000 us.
                     if (Vmax == Vmin)
-                        tConst = (float)((float)stepsTotal / (double)Vmax);
+                        tConst = (float)stepsTotal / Vmax;
                     else if (constSteps >= maxStates)
-                        tConst = (float)((float)(constSteps - maxStates) / (double)Vmax);
+                        tConst = (float)(constSteps - maxStates) / Vmax;
                     else
                         tConst = 0;
 
@@ -443,7 +436,7 @@ namespace ElveRo.SKurveDll
             long low = dt & 0xffff;
             long high = dt & 0xffff0000;
             long r = rate;
-            long r2 = (UInt32)(rate << 1);
+            long r2 = rate << 1;
             return (UInt32)(((r * high + low * r2) * high + r * low * low + 33554432L) >> 26);
         }
 
@@ -475,7 +468,7 @@ namespace ElveRo.SKurveDll
         {
             // Keeps the 10 fractional bits of the period; each time 1024 accumulates, one whole
             // microsecond is added.
-            upCounter += period & (2 * 512 - 1);     // upCounter ist the low part of the time stabilizer
+            upCounter += period & 1023;     // upCounter ist the low part of the time stabilizer
             UInt32 t2 = t + (period >> 10);         // t2 ist the new time value -->  t = t + period /1024
             if (t2 >= UInt32.MaxValue)
                 return UInt32.MaxValue - 1;
