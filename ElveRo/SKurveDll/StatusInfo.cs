@@ -40,59 +40,59 @@ namespace ElveRo.SKurveDll
         /// </summary>
         public string[] Decode(UInt16 value)
         {
-            UInt16 lcounter = 0;            // low byte counter in output Array
+            UInt16 lcounter = 0;            // number of messages in the output array
             string[] retVals = new string[16];       // return value
             // 0xffff is the abort code itself, not a combination of all bits.
-            if (value == 65535)             // special case handling: abort
+            if (value == App.ERR_ABORT)           // special case handling: abort
             {
                 retVals[0] = m_SMessage[App.ERR_ABORT];
                 lcounter = 1;
             }
             else
             {
-                UInt16 v1 = (UInt16)(value & 255);      // low byte value
-                UInt16 v2 = (UInt16)(value & 65280);    // high byte value
+                UInt16 lowByte = (UInt16)(value & 255);
+                UInt16 highByte = (UInt16)(value & 65280);
 
-                if (v1 != 0)
+                if (lowByte != 0)
                 {
                     // Throws KeyNotFoundException for low-byte values 10 to 255, which have no
                     // entry.
-                    retVals[0] = m_SMessage[v1];
+                    retVals[0] = m_SMessage[lowByte];
                     lcounter = 1;
                 }
-                if ((v2 & 256) != 0)
+                if ((highByte & App.WARN_JERK) != 0)
                 {
-                    retVals[lcounter] = m_SMessage[0x100];
+                    retVals[lcounter] = m_SMessage[App.WARN_JERK];
                     lcounter++;
                 }
-                if ((v2 & 512) != 0)
+                if ((highByte & App.WARN_Vmax) != 0)
                 {
-                    retVals[lcounter] = m_SMessage[0x200];
+                    retVals[lcounter] = m_SMessage[App.WARN_Vmax];
                     lcounter++;
                 }
-                if ((v2 & 1024) != 0)
+                if ((highByte & App.WARN_STEPadd) != 0)
                 {
-                    retVals[lcounter] = m_SMessage[0x400];
+                    retVals[lcounter] = m_SMessage[App.WARN_STEPadd];
                     lcounter++;
                 }
-                if ((v2 & 2048) != 0)
+                if ((highByte & App.WARN_STEPrem) != 0)
                 {
-                    retVals[lcounter] = m_SMessage[0x800];
+                    retVals[lcounter] = m_SMessage[App.WARN_STEPrem];
                     lcounter++;
                 }
-                if ((v2 & 4096) != 0)
+                if ((highByte & App.WARN_Vstop) != 0)
                 {
-                    retVals[lcounter] = m_SMessage[0x1000];
+                    retVals[lcounter] = m_SMessage[App.WARN_Vstop];
                     lcounter++;
                 }
-                if ((v2 & 8192) != 0)
+                if ((highByte & App.WARN_Vmin) != 0)
                 {
-                    retVals[lcounter] = m_SMessage[0x2000];
+                    retVals[lcounter] = m_SMessage[App.WARN_Vmin];
                     lcounter++;
                 }
-                if ((v2 & 16384) != 0)
+                if ((highByte & App.WARN_PARAM) != 0)
                 {
-                    retVals[lcounter] = m_SMessage[0x4000];
+                    retVals[lcounter] = m_SMessage[App.WARN_PARAM];
                     lcounter++;
                 }
             }
@@ -105,8 +105,8 @@ namespace ElveRo.SKurveDll
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsError(UInt16 value)
         {
-            // Only the low byte holds errors; warnings alone do not count as an error.
-            return ((value & 0xff) == 0) ? false : true;
+            // Only the low byte holds errors; warnings alone do not lcounter as an error.
+            return (value & 0xff) != 0;
         }
     }
 }
